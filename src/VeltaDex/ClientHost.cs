@@ -1,0 +1,11 @@
+namespace VeltaDex
+{
+    #region Enumerations
+
+    public enum SYSPROWCFBinding
+    {
+        RESTHttp,
+    }
+
+    #endregion
+}
