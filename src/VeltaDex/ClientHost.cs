@@ -5,6 +5,7 @@ namespace VeltaDex
     public enum SYSPROWCFBinding
     {
         RESTHttp,
+        WebHttp = RESTHttp,
     }
 
     #endregion

@@ -47,7 +47,7 @@ namespace VeltaDex
 
                 if (ret.StartsWith("ERROR: "))
                 {
-                  throw new Exception(ret.Replace("Error: ", ""));
+                  throw new Exception(ret.Replace("ERROR: ", ""));
                 }
 
                 stream.Close();
@@ -132,7 +132,7 @@ namespace VeltaDex
 
             if (ret.StartsWith("ERROR: "))
             {
-              throw new Exception(ret.Replace("Error: ", ""));
+              throw new Exception(ret.Replace("ERROR: ", ""));
             }
 
             string callbackName = e.UserState as string;
