@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -97,8 +98,13 @@ namespace VeltaDex
             byte[] Body;
             try
             {
-                string Text = Call(Route, Context.Request.QueryString);
-                Body = Text == null ? null : Encoding.UTF8.GetBytes(Text);
+                if (Route.StartsWith("BELMEVELMedia/", StringComparison.Ordinal) || Route.StartsWith("BELMEVELImageThumbnail/", StringComparison.Ordinal))
+                    Body = Media(Route, Context.Request.QueryString["enetGuid"]);
+                else
+                {
+                    string Text = Call(Route, Context.Request.QueryString);
+                    Body = Text == null ? null : Encoding.UTF8.GetBytes(Text);
+                }
             }
             catch (RefusedException Ex)
             {
@@ -199,6 +205,19 @@ namespace VeltaDex
             }
 
             return null;
+        }
+
+        // The file <media folder>/{MultimediaFlag}/{ObjectType}/{KeyField}, for a live session; else null.
+        // The thumbnail route gives the same file: the stand-in does not scale images.
+        private byte[] Media(string Route, string EnetGuid)
+        {
+            string[] Parts = Route.Split('/');
+            if (Parts.Length != 4 || EnetGuid == null || !Sessions.ContainsKey(EnetGuid))
+                return null;
+
+            string Folder = Path.GetFullPath(MediaFolder) + Path.DirectorySeparatorChar;
+            string FileName = Path.GetFullPath(Path.Combine(Folder, Uri.UnescapeDataString(Parts[1]), Uri.UnescapeDataString(Parts[2]), Uri.UnescapeDataString(Parts[3])));
+            return FileName.StartsWith(Folder, StringComparison.Ordinal) && File.Exists(FileName) ? File.ReadAllBytes(FileName) : null;
         }
 
         private static XDocument XmlIn(NameValueCollection Query)
