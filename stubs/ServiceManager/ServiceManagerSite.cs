@@ -1,4 +1,4 @@
-// A stand-in for the BELMEVELServiceManager web site, which can't be had here. It answers the REST routes
+// A stand-in for the BELMEVELServiceManager web site, not the real one. It answers the REST routes
 // (<BaseAddress>/Rest/...) that SYSPROWCFServicesPrimitiveClient calls, on System.Net.HttpListener, bound to
 // loopback only. Sessions, records and journals are kept in memory only.
 using System;
