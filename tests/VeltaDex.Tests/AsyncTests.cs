@@ -56,5 +56,14 @@ namespace VeltaDex.Tests
             Assert.Equal(string.Empty, Answer(H => Client.LogoffCallBack += H, () => Client.LogoffAsync(ENetGuid)));
             Assert.Throws<Exception>(() => Client.GetLogonProfile(ENetGuid));
         }
+
+        [Fact]
+        public void AsyncFailureReachesTheCallBackAsErrorText()
+        {
+            Assert.StartsWith("ERROR: ", Answer(H => Client.LogonCallBack += H, () => Client.LogonAsync(StandIn.OperatorName, "wrong", StandIn.CompanyId, StandIn.CompanyPassword)));
+
+            Site.Dispose();
+            Assert.StartsWith("ERROR: ", Answer(H => Client.LogoffCallBack += H, () => Client.LogoffAsync(Guid.NewGuid().ToString())));
+        }
     }
 }

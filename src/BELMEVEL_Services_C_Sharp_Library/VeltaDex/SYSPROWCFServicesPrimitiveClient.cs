@@ -101,9 +101,9 @@ namespace VeltaDex
             {
                 string loadQuery = BaseAddress;
 
-                webClient.OpenReadAsync(new Uri(loadQuery), MethodName);
-
                 webClient.OpenReadCompleted += new OpenReadCompletedEventHandler(webClient_OpenReadCompleted);
+
+                webClient.OpenReadAsync(new Uri(loadQuery), MethodName);
              }
 
             return;
@@ -122,18 +122,13 @@ namespace VeltaDex
     {
       try
       {
-        using (Stream stream = e.Result)
+        using (Stream stream = e.Error == null ? e.Result : new MemoryStream(System.Text.Encoding.UTF8.GetBytes("ERROR: " + e.Error.Message)))
         {
           using (StreamReader reader = new StreamReader(stream))
           {
             string ret = reader.ReadToEnd();
             reader.Close();
             stream.Close(); 
-
-            if (ret.StartsWith("ERROR: "))
-            {
-              throw new Exception(ret.Replace("ERROR: ", ""));
-            }
 
             string callbackName = e.UserState as string;
 
