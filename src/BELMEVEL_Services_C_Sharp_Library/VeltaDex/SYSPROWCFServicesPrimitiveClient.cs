@@ -28,7 +28,7 @@ namespace VeltaDex
       }
     }
 
-    private string CallAddress(string BaseAddress)
+    private string CallAddress(string Address)
     {
       try
       {
@@ -36,9 +36,7 @@ namespace VeltaDex
         {
           using (WebClient client = new WebClient())
           {
-            string loadQuery = BaseAddress;
-
-            using (Stream stream = client.OpenRead(loadQuery))
+            using (Stream stream = client.OpenRead(Address))
             {
               using (StreamReader reader = new StreamReader(stream))
               {
@@ -66,7 +64,7 @@ namespace VeltaDex
       }
     } 
 
-    private byte[] CallAddressStream(string BaseAddress)
+    private byte[] CallAddressStream(string Address)
     {
       try
       {
@@ -74,8 +72,7 @@ namespace VeltaDex
         {
           using (WebClient client = new WebClient())
           {
-            string loadQuery = BaseAddress;
-            return client.DownloadData(loadQuery);
+            return client.DownloadData(Address);
  
           }
         }
@@ -89,21 +86,17 @@ namespace VeltaDex
     }
     
     
-    private void CallRestAddressAsync(string BaseAddress, string MethodName)
+    private void CallRestAddressAsync(string Address, string MethodName)
     {
       try
       {
         if (CurrentBinding == SYSPROWCFBinding.WebHttp)
         {
-            WebClient webClient = null;
-
-            using (webClient = new WebClient())
+            using (WebClient webClient = new WebClient())
             {
-                string loadQuery = BaseAddress;
-
                 webClient.OpenReadCompleted += new OpenReadCompletedEventHandler(webClient_OpenReadCompleted);
 
-                webClient.OpenReadAsync(new Uri(loadQuery), MethodName);
+                webClient.OpenReadAsync(new Uri(Address), MethodName);
              }
 
             return;
